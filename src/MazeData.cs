@@ -80,3 +80,20 @@ public struct PatrolSaw
         this.speed = speed;
     }
 }
+
+public enum Direction
+{
+    Top,
+    Bot,
+    Left,
+    Right
+}
+
+[System.Serializable]
+public struct MazeCellData
+{
+    public bool wallTop;
+    public bool wallBot;
+    public bool wallLeft;
+    public bool wallRight;
+}

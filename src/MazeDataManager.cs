@@ -15,6 +15,12 @@ public class MazeDataManager : Singleton<MazeDataManager>
 
     public void SaveMazeData()
     {
+#if UNITY_EDITOR
+        MazeData mazeData = ScriptableObject.CreateInstance<MazeData>();
+        AssignMazeData(ref mazeData);
+        UnityEditor.AssetDatabase.CreateAsset(mazeData, dataFolderPath + "Level_" + level + ".asset");
+        RefreshAssets();
+#endif
     }
 
     /// <summary>
@@ -60,6 +66,10 @@ public class MazeDataManager : Singleton<MazeDataManager>
 
     public void RefreshAssets()
     {
+#if UNITY_EDITOR
+        UnityEditor.AssetDatabase.SaveAssets();
+        UnityEditor.AssetDatabase.Refresh();
+#endif
     }
 
     /// <summary>

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DoorScript : MonoBehaviour
+{
+    public int doorCode;
+    public bool isAutoDoor;
+}

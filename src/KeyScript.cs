@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class KeyScript : MonoBehaviour
+{
+    public int code;
+}
