@@ -78,8 +78,8 @@ public class MazeDataManager : Singleton<MazeDataManager>
     public void ClearMazeDataExceptWall()
     {
         MazeData mazeData = GetMazeData();
-        mazeData.keys = null;
-        mazeData.lockDoors = null;
+        mazeData.keys = new Key[0];
+        mazeData.lockDoors = new LockDoor[0];
         mazeData.MR1Col = 0;
         mazeData.MR1Row = 0;
         mazeData.MR2Col = 0;

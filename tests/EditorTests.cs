@@ -143,7 +143,10 @@ public class EditorTests : SceneTest
         Cell(0, 1).AddBombHere();
         Cell(0, 1).AddWallSawHere(Direction.Left, 1, 1);
         Cell(0, 0).AddPathSawHere(Direction.Right, 2, 1);
+        MazeData cleared = MazeDataManager.instance.GetMazeData();
         MazeDataManager.instance.ClearMazeDataExceptWall();
+        Assert.Empty(cleared.keys);
+        Assert.Empty(cleared.lockDoors);
 
         MazeData mazeData = MazeDataManager.instance.GetMazeData();
         Assert.Empty(mazeData.keys);
