@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// startLevel and plusLevel are not read by the shown code.
-/// </summary>
 public class ListLevelManager : MonoBehaviour
 {
     public int startLevel;
