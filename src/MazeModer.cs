@@ -198,11 +198,11 @@ public class MazeModer : MonoBehaviour, IMazeModer
     /// </summary>
     public void CreateWallColliderFromMazeData(MazeCellData[] mazeCells)
     {
-        // size is the wall thickness in world units (1.5 * 0.08 = 0.12); cellSize here is the step
+        // size is the wall thickness in world units (1.5 * 0.08 = 0.12); cellStep is the step
         // between neighbouring cells once the shared wall overlap is taken off (0.52 - 0.12 =
         // 0.40).
         float size = (MazeCell.wallSize * 0.08f);
-        float cellSize = MazeCell.cellSize - size;
+        float cellStep = MazeCell.cellSize - size;
        
         //Create outside wall
         CreateWallCollider(  new Vector2(0,GetLenght(numRow / 2f) - size), GetLenght(numCol), size );
@@ -226,7 +226,7 @@ public class MazeModer : MonoBehaviour, IMazeModer
                     // The run started count cells back; its centre lies (count-1) steps to the
                     // right, halved, e.g. count 3 shifts by 0.40.
                     Vector2 startPos = this.mazeCells[j - count, i].t_transform.position;
-                    Vector2 posCreateCollider = new Vector2((startPos.x + (cellSize * (count-1)) / 2), (startPos.y - MazeCell.cellSize/2 + size / 2));
+                    Vector2 posCreateCollider = new Vector2((startPos.x + (cellStep * (count-1)) / 2), (startPos.y - MazeCell.cellSize/2 + size / 2));
                     CreateWallCollider(  posCreateCollider, GetLenght(count),size);
                     count = 0;
                 }
@@ -236,7 +236,7 @@ public class MazeModer : MonoBehaviour, IMazeModer
             if (count > 0)
             {
                 Vector2 startPos = this.mazeCells[numCol - count, i].t_transform.position;
-                Vector2 posCreateCollider = new Vector2((startPos.x + (cellSize * (count-1))/ 2), (startPos.y - MazeCell.cellSize / 2 + size / 2 ));
+                Vector2 posCreateCollider = new Vector2((startPos.x + (cellStep * (count-1))/ 2), (startPos.y - MazeCell.cellSize / 2 + size / 2 ));
                 CreateWallCollider(posCreateCollider, GetLenght(count), size);
             }
             count = 0;
@@ -257,7 +257,7 @@ public class MazeModer : MonoBehaviour, IMazeModer
                 else if (count > 0)
                 {
                     Vector2 startPos = this.mazeCells[i, j - count].t_transform.position;
-                    Vector2 posCreateCollider = new Vector2((startPos.x + MazeCell.cellSize / 2 - size / 2), (startPos.y - (cellSize * (count-1))/ 2));
+                    Vector2 posCreateCollider = new Vector2((startPos.x + MazeCell.cellSize / 2 - size / 2), (startPos.y - (cellStep * (count-1))/ 2));
                     CreateWallCollider(  posCreateCollider, size, GetLenght(count));
                     count = 0;
                 }
@@ -265,7 +265,7 @@ public class MazeModer : MonoBehaviour, IMazeModer
             if (count > 0)
             {
                 Vector2 startPos = this.mazeCells[i, numRow - count].t_transform.position;
-                Vector2 posCreateCollider = new Vector2((startPos.x + MazeCell.cellSize / 2 - size / 2), (startPos.y - (cellSize * (count-1))/ 2));
+                Vector2 posCreateCollider = new Vector2((startPos.x + MazeCell.cellSize / 2 - size / 2), (startPos.y - (cellStep * (count-1))/ 2));
                 CreateWallCollider(  posCreateCollider, size, GetLenght(count));
             }
             count = 0;
@@ -293,13 +293,13 @@ public class MazeModer : MonoBehaviour, IMazeModer
     /// <summary>
     /// Runner indices come straight from data and are not range-checked; out-of-range values throw.
     /// </summary>
-    public void PutMazeRunnerIntoMaze(MazeData MazeData,Color color1,Color color2)
+    public void PutMazeRunnerIntoMaze(MazeData mazeData,Color color1,Color color2)
     {
         Transform mazeRunner1 = PoolingHelper.SpawnObject(ObjectPoolID.MazeRunner).transform;
         Transform mazeRunner2 = PoolingHelper.SpawnObject(ObjectPoolID.MazeRunner).transform;
-        mazeRunner1.position = mazeCells[MazeData.MR1Col, MazeData.MR1Row].t_transform.position;
+        mazeRunner1.position = mazeCells[mazeData.MR1Col, mazeData.MR1Row].t_transform.position;
         mazeRunner1.SetParent(this.transform);
-        mazeRunner2.position = mazeCells[MazeData.MR2Col, MazeData.MR2Row].t_transform.position;
+        mazeRunner2.position = mazeCells[mazeData.MR2Col, mazeData.MR2Row].t_transform.position;
         mazeRunner2.SetParent(this.transform);
 
         mazeRunner1.GetComponent<SpriteRenderer>().color = color1;
