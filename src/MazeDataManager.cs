@@ -55,11 +55,10 @@ public class MazeDataManager : Singleton<MazeDataManager>
     /// </summary>
     public MazeData GetMazeData()
     {
-        string level = "Level_" + this.level;
-        MazeData mazeData = Resources.Load<MazeData>("Level_Data/" + level);
+        MazeData mazeData = Resources.Load<MazeData>("Level_Data/Level_" + level);
         if (mazeData == null )
         {
-            Debug.LogError("There is no data for level " + this.level + " yet!");
+            Debug.LogError("There is no data for level " + level + " yet!");
         }
         return mazeData;
     }

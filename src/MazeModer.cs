@@ -322,8 +322,7 @@ public class MazeModer : MonoBehaviour, IMazeModer
     }
     public void CreateBomb(MazeData mazeData)
     {
-        MazeCellPos[] bombPos = mazeData.bombPos;
-        foreach (var pos in bombPos)
+        foreach (var pos in mazeData.bombPos)
         {
             Transform bomb = PoolingHelper.SpawnObject(ObjectPoolID.Bomb).transform;
             bomb.position = mazeCells[pos.col,pos.row].t_transform.position;
